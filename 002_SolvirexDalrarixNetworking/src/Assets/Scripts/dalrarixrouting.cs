@@ -1,0 +1,201 @@
+using System;
+using UnityEngine;
+using NetProto;
+using NetProto.Api;
+using NetProto.Proto;
+
+namespace Solvirex.Dalrarix.Networking {
+	public class LoadingScene {
+		public delegate void AfterLoginSucceedHook(user_snapshot us);
+		public delegate void AfterLoginFailedHook(int err_no, string err_msg);
+		public delegate void ClearHeartBeatsHook();
+
+		private AfterLoginSucceedHook afterLoginSucceedHook;
+		public AfterLoginSucceedHook _afterLoginSucceedHook {
+			get { return afterLoginSucceedHook; }
+			set { afterLoginSucceedHook = value; }
+		}
+
+		private AfterLoginFailedHook afterLoginFailedHook;
+		public AfterLoginFailedHook _afterLoginFailedHook {
+			get { return afterLoginFailedHook; }
+			set { afterLoginFailedHook = value; }
+		}
+
+		private ClearHeartBeatsHook clearHeartBeatsHook;
+		public ClearHeartBeatsHook _clearHeartBeatsHook {
+			get { return clearHeartBeatsHook; }
+			set { clearHeartBeatsHook = value; }
+		}
+
+		public delegate void MgrReplaceProfileHook (string uuid);
+		private MgrReplaceProfileHook mgrReplaceProfileHook;
+		public MgrReplaceProfileHook _mgrReplaceProfileHook {
+			get { return mgrReplaceProfileHook; }
+			set { mgrReplaceProfileHook = value; }
+		}
+
+		private user_login_info uli;
+		public event Action _connectionTimeoutHook;
+
+		private Action<object> gotMgrReplaceProfileAction;
+
+		public LoadingScene() {
+			NetCore.Instance._afterConnHook = new NetCore.AfterConnHook(AfterConnHook);
+			NetCore.Instance._beforeSendHook = new NetCore.BeforeSendHook(BeforeSendHook);
+			NetCore.Instance._afterRecvHook = new NetCore.AfterRecvHook (AfterRecvHook);
+			NetCore.Instance._timeoutHook += TimeoutHook;
+
+			gotMgrReplaceProfileAction = (obj) =>
+			{
+				replace_profile_info rep = (replace_profile_info)obj;
+				if (_mgrReplaceProfileHook != null) {
+					_mgrReplaceProfileHook (rep.uuid);
+				} else {
+					Debug.LogWarning ("TODO:_mgrReplaceProfileHook");
+				}
+			};
+			NetCore.Instance.RegisterAction(ENetMsgId.mgr_replace_profile_ack, gotMgrReplaceProfileAction);
+		}
+
+		private void TimeoutHook() {
+			if (_connectionTimeoutHook != null) {
+				_connectionTimeoutHook ();
+			}
+		}
+
+		public void Connect(string ip, int port, user_login_info a_uli) {
+			uli = a_uli;
+			Debug.LogFormat("connecting to {0:s}:{1:d}", ip, port);
+			NetCore.Instance.Connect(ip, port);
+		}
+
+		public void Disconnect() {
+			NetCore.Instance.Close ();
+		}
+
+		private void AfterConnHook(bool conn) {
+			if (conn) {
+				Action<object> loggedInAction = (obj) =>
+				{
+					user_snapshot us = (user_snapshot)obj;
+					if (_afterLoginSucceedHook != null) {
+						_afterLoginSucceedHook (us);
+					}
+				};
+				Action<object> loginFailedAction = (obj) =>
+				{
+					error_info ei  = (error_info)obj;
+					if (_afterLoginFailedHook != null) {
+						_afterLoginFailedHook (ei.code, ei.msg);
+					}
+				};
+				Action<object> gotSeedAction = (obj) => {
+					NetCore.Instance.RegisterAction(ENetMsgId.user_login_succeed_ack, loggedInAction);
+					NetCore.Instance.RegisterAction(ENetMsgId.user_login_failed_ack, loginFailedAction);
+					NetCore.Instance.Handle.UserLoginReq(uli);
+				};
+				NetCore.Instance.RegisterAction(ENetMsgId.get_seed_ack, gotSeedAction);
+				NetCore.Instance.Handle.GetSeedReq();
+			}
+
+
+		}
+
+		private void AfterRecvHook(ENetMsgId msgId) {
+			Debug.Log("RECV " + msgId);
+		}
+
+		private void BeforeSendHook(ENetMsgId msgId, byte[] data) {
+			if (_clearHeartBeatsHook != null) _clearHeartBeatsHook();
+		}
+
+		private bool isAndroidTV()
+		{
+			bool b = false;
+			return b;
+		}
+	}
+
+
+	public class MainMenuScene {
+		public delegate void OnDisconnectedHandler ();
+		public OnDisconnectedHandler _onDisconnected;
+
+		public MainMenuScene() {
+			NetCore.Instance._disconnectedHook += this.onDisconnectedFromServer;
+		}
+
+		private void onDisconnectedFromServer() {
+			if (this._onDisconnected != null) {
+				this._onDisconnected ();
+			}
+		}
+
+	    public void GetHoldemUserProfileByUid(uint uid, Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_user_profile_ack, act);
+			NetCore.Instance.Handle.HoldemUserProfileReq(uid);
+		}
+		public void GetHoldemOnlineFriends(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_online_friends_ack, act);
+			NetCore.Instance.Handle.HoldemOnlineFriendsReq();
+		}
+		public void GetHoldemOnlineFeaturedPlayers(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_online_featured_players_ack, act);
+			NetCore.Instance.Handle.HoldemOnlineFeaturedPlayersReq();
+		}
+
+    public void GetHoldemInboxUnreadCount(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_inbox_unread_count_ack, act);
+			NetCore.Instance.Handle.HoldemInboxUnreadCountReq();
+		}
+
+		public void GetHoldemLeaderboardsList(leaderboards_list_req req, Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_leaderboards_list_ack, act);
+			NetCore.Instance.Handle.HoldemLeaderboardsListReq(req);
+		}
+
+		public void PlayNow(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.holdem_join_table_success_ack, act);
+			holdem_join_table_req_info rir = new holdem_join_table_req_info();
+			rir.tabletype = 0;
+			rir.blind = 0;
+			rir.buyin_max = 0;
+			rir.buyin_min = 0;
+			NetCore.Instance.Handle.HoldemPlayNowReq(rir);
+		}
+
+		public void GetProfileFreeAvatarList(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.profile_free_avatar_list_ack, act);
+			NetCore.Instance.Handle.ProfileFreeAvatarListReq(new empty_data());
+		}
+		public void GetProfilePremiumAvatarList(Action<object> act) {
+			NetCore.Instance.RegisterAction(ENetMsgId.profile_premium_avatar_list_ack, act);
+			NetCore.Instance.Handle.ProfilePremiumAvatarListReq(new empty_data());
+		}
+
+		public bool RegisterAction(ENetMsgId id, Action<object> act) {
+			return NetCore.Instance.RegisterAction(id, act);
+		}
+		public void HeartBeatReq(Action<object> act) {
+			RegisterAction(ENetMsgId.heart_beat_ack, act);
+			NetCore.Instance.Handle.HeartBeatReq ();
+		}
+		public void ProfileUpdateReq(profile_update_info info, Action<object> act){
+			RegisterAction(ENetMsgId.profile_update_succeed_ack, act);
+			NetCore.Instance.Handle.ProfileUpdateReq (info);
+		}
+		public void DailyLotteryReq(Action<object> act){
+			RegisterAction(ENetMsgId.daily_lottery_ack, act);
+			NetCore.Instance.Handle.DailyLotteryReq ();
+		}
+		public void SignUpWithEmailReq(holdem_signup_with_email_info info, Action<object> signupSucc, Action<object> signupFailed) {
+			RegisterAction (ENetMsgId.holdem_signup_with_email_succeed_ack, signupSucc);
+			RegisterAction (ENetMsgId.holdem_signup_with_email_failed_ack, signupFailed);
+			NetCore.Instance.Handle.HoldemSignUpWithEmailReq (info);
+		}
+
+
+	}
+
+}

@@ -1,0 +1,39 @@
+using System;
+
+namespace NetProto.Proto
+{
+    //包体名：holdem_seat_cards_info
+
+    public class holdem_seat_cards_info : NetBase
+    {
+        public UInt32 tid;
+        public Byte sid;
+        public Byte card1;
+        public Byte card2;
+
+
+        public holdem_seat_cards_info()
+        {
+        }
+
+        public override void Pack(ByteArray w)
+        {
+            w.WriteUnsignedInt(tid);
+            w.WriteUnsignedInt8(sid);
+            w.WriteUnsignedInt8(card1);
+            w.WriteUnsignedInt8(card2);
+        }
+
+        public static holdem_seat_cards_info UnPack(ByteArray reader)
+        {
+            var o = new holdem_seat_cards_info
+            {
+                tid = reader.ReadUnsignedInt32(),
+                sid = reader.ReadUnsignedInt8(),
+                card1 = reader.ReadUnsignedInt8(),
+                card2 = reader.ReadUnsignedInt8(),
+            };
+            return o;
+        }
+    }
+}

@@ -1,0 +1,12 @@
+namespace Mono.Math.Prime
+{
+	public enum ConfidenceFactor
+	{
+		ExtraLow,
+		Low,
+		Medium,
+		High,
+		ExtraHigh,
+		Provable
+	}
+}

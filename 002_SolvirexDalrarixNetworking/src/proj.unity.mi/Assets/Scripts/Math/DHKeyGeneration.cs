@@ -1,0 +1,6 @@
+namespace Mono.Security.Cryptography {
+	public enum DHKeyGeneration {
+		Random = 0,
+		Static = 1
+	}
+}

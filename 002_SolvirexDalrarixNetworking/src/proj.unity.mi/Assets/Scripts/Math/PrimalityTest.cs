@@ -1,0 +1,4 @@
+namespace Mono.Math.Prime
+{
+	public delegate bool PrimalityTest (BigInteger bi, ConfidenceFactor confidence);
+}
