@@ -2,7 +2,7 @@ using UnityEngine;
 using System;
 using NetProto;
 using Solvirex.Dalrarix.Networking;
-using TypeExtensions;
+using Proto = NetProto.Proto;
 
 public class MainMenuNetworking : MonoBehaviour
 {

@@ -1,9 +1,7 @@
-using SF = SetDataFromServer;
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
 using Solvirex.Dalrarix;
-using Solvirex.Dalrarix.UI;
 using DG.Tweening;
 
 public class TipPanelView : MonoBehaviour {
