@@ -36,6 +36,7 @@ public class LoadingView : MonoBehaviour
 
 		debugger = GetComponent<LoadingDebuggerController> ();
 		debugger.enabled = Settings.OFFLINE_MODE;
+		btnTest.onClick.AddListener (debugger.doTest);
 
 		if (Settings.RELEASE) {
 			releaseCheck ();

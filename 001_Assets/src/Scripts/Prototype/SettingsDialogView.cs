@@ -37,7 +37,10 @@ public class SettingsDialogView : MonoBehaviour
 
     void loadSettings()
     {
-
+        tglSound.isOn = Settings.SoundEnabled;
+        tglMusic.isOn = Settings.MusicEnabled;
+        tglModernBetting.isOn = Settings.BettingsStyleModernEnabled;
+        tglTraditionBetting.isOn = !Settings.BettingsStyleModernEnabled;
     }
 
     void toggleSound(bool isEnable)

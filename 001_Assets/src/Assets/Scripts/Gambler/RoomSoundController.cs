@@ -20,6 +20,7 @@ public class RoomSoundController : MonoBehaviour {
     }
 
     private void play(AudioClip clip) {
+        if (!Settings.SoundEnabled) return;
         effect.clip = clip;
         effect.Play();
     }
@@ -65,6 +66,7 @@ public class RoomSoundController : MonoBehaviour {
     }
 
     public void PlayBGM() {
+        if (!Settings.MusicEnabled) return;
         music.clip = bgm;
         music.loop = true;
         music.Play();

@@ -249,6 +249,7 @@ public class RoomView : MonoBehaviour {
         table5p = transform.FindChild("Table").GetComponent<TableView>();
         debugger = GetComponent<RoomDebuggerController>();
         debugger.enabled = Settings.OFFLINE_MODE;
+        btnTest.onClick.AddListener(debugger.doTest);
 
         networking = GetComponent<RoomNetworking>();
         networking.enabled = !Settings.OFFLINE_MODE;
