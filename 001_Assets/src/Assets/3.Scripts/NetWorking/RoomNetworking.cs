@@ -527,6 +527,20 @@ public class RoomNetworking : MonoBehaviour {
         roomScene.DislikeReq(req, gotProfileDislikeSucceedAction);
     }
 
+    public void AddFriend(UInt32 tid, UInt32 uid) {
+        table_uid_info req = new table_uid_info();
+        req.tid = tid;
+        req.uid = uid;
+        roomScene.AddFriendReq(req);
+    }
+
+    public void Abuse(UInt32 tid, UInt32 uid) {
+        table_uid_info req = new table_uid_info();
+        req.tid = tid;
+        req.uid = uid;
+        roomScene.AbuseReq(req);
+    }
+
     public void ProfileGetReq(UInt32 tid, UInt32 uid) {
         table_uid_info req = new table_uid_info();
         req.tid = tid;

@@ -377,8 +377,10 @@ public class RoomView : MonoBehaviour {
         }
     }
     public void AbuseReq(uint tid, uint uid) {
+        networking.Abuse(tid, uid);
     }
     public void AddFriendReq(uint tid, uint uid) {
+        networking.AddFriend(tid, uid);
     }
     public void LikeReq(uint tid, uint uid) {
         networking.Like(tid, uid);

@@ -81,6 +81,8 @@ public class TableView : MonoBehaviour
         dlgSeatInfo.onGiftStore = openGiftStoreDialog;
         dlgSeatInfo.OnLike = usrLikeSeat;
         dlgSeatInfo.OnDislike = usrDislikeSeat;
+        dlgSeatInfo.OnAddFriend = usrAddFriendSeat;
+        dlgSeatInfo.OnAbuse = usrAbuseSeat;
         dlgSeatInfo.onLoad = loadProfile;
         dlgSeatInfo.Close();
         pnlTip = transform.Find("Tip Panel").GetComponent<TipPanelView>();
@@ -363,6 +365,7 @@ public class TableView : MonoBehaviour
 
         winSeat = SeatByRemoteId(seatid);
         winSeat.Win(win_chips, total_chips);
+        dlgHandHistory.Add(Proto.GetHandTypeName(handtype), winSeat.NickName, win_chips);
 
         if (handtype > 0)
         {
@@ -735,6 +738,16 @@ public class TableView : MonoBehaviour
     void usrDislikeSeat(int sid)
     {
         RoomView.instance.DislikeReq(Id, SeatByRemoteId(sid).Uid);
+    }
+
+    void usrAddFriendSeat(int sid)
+    {
+        RoomView.instance.AddFriendReq(Id, SeatByRemoteId(sid).Uid);
+    }
+
+    void usrAbuseSeat(int sid)
+    {
+        RoomView.instance.AbuseReq(Id, SeatByRemoteId(sid).Uid);
     }
 
     void loadProfile(int sid)

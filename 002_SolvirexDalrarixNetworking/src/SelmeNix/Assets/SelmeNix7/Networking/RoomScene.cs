@@ -893,6 +893,22 @@ namespace Solvirex.Dalrarix.Networking
         }
 
         /// <summary>
+        /// 加好友
+        /// </summary>
+        public void AddFriendReq( NetProto.Proto.table_uid_info info )
+        {
+            NetCore.Instance.Send( NetMsgId.profile_add_friend_req, info );
+        }
+
+        /// <summary>
+        /// 举报
+        /// </summary>
+        public void AbuseReq( NetProto.Proto.table_uid_info info )
+        {
+            NetCore.Instance.Send( NetMsgId.profile_abuse_req, info );
+        }
+
+        /// <summary>
         /// 读取指定用户的Profile
         /// </summary>
         /// <param name="info"></param>
