@@ -120,7 +120,7 @@ public static class PlayerConsole
         {
             Sprite s = x.overrideSprite ?? x.sprite;
             if (s != null) sb.Append("  Image ").Append(s.name);
-            if (x.fillAmount < 1) sb.Append(FormattableString.Invariant($"  Image fill {x.fillAmount:0.00}"));
+            if (x.fillAmount > 0 && x.fillAmount < 1) sb.Append(FormattableString.Invariant($"  Image fill {x.fillAmount:0.00}"));
         }
         if (t.GetComponents<Button>().Length > 0) sb.Append("  Button");
         if (t.GetComponents<EventTrigger>().Length > 0) sb.Append("  EventTrigger");

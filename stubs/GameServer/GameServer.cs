@@ -49,9 +49,9 @@ public class GameServer
     public static readonly string[] StoreSkus = { "chips_10k", "chips_50k", "chips_200k" };
     private static readonly ulong[] storeChips = { 10000, 50000, 200000 };
 
-    internal readonly object gate = new object();
-    internal readonly List<Account> accounts = new List<Account>();
-    internal readonly List<Session> sessions = new List<Session>();
+    public readonly object gate = new object();
+    public readonly List<Account> accounts = new List<Account>();
+    public readonly List<Session> sessions = new List<Session>();
     private readonly Dictionary<uint, byte[]> avatars = new Dictionary<uint, byte[]>();
     private readonly Dictionary<string, KeyValuePair<uint, string>> openOrders = new Dictionary<string, KeyValuePair<uint, string>>();
     private readonly Dictionary<ENetMsgId, Action<Session, ByteArray>> requests = new Dictionary<ENetMsgId, Action<Session, ByteArray>>();
@@ -136,7 +136,7 @@ public class GameServer
         return sessions.Where(s => s.account != null).Select(s => s.account).Concat(table.RobotAccounts()).Distinct();
     }
 
-    internal Account NewAccount(string nickname, ulong chips)
+    public Account NewAccount(string nickname, ulong chips)
     {
         var a = new Account { uid = nextUid++, uuid = Guid.NewGuid().ToString(), chips = chips };
         a.nickname = nickname ?? "Guest " + (a.uid - 10000);

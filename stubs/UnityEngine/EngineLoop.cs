@@ -24,7 +24,7 @@ namespace UnityEngine
 
         public static string Version = "1.0";
         public static string BundleIdentifier = "com.dalrarix.poker";
-        public static bool QuitRequested { get; private set; }
+        public static bool QuitRequested { get; set; }
 
         // A scene is one root GameObject named after it, with these components added in order.
         public static void RegisterScene(string name, params Type[] components) { scenes[name] = components; }

@@ -59,7 +59,7 @@ namespace UnityEngine.UI
     {
         public Sprite sprite;
         public Sprite overrideSprite;
-        public float fillAmount = 1;
+        public float fillAmount; // starts empty, as the scene's loading bar does
         public Color color = Color.white;
         public RectTransform rectTransform { get { return (RectTransform)transform; } }
         public void SetNativeSize() { }
