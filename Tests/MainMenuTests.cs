@@ -93,6 +93,20 @@ public class MainMenuTests : GameTest
     }
 
     [Fact]
+    public void Store_checkout_and_confirm_failures_show_their_messages()
+    {
+        LoginAsGuest();
+        ulong chips = Me.chips;
+        Do("click MainMenu/ShortCutButtons Group/Store Button");
+        IABNetworking iab = Get<IABNetworking>("MainMenu/Store Dialog");
+        iab.Checkout("no_such_sku", "", "");
+        Until(() => Text("MainMenu/Store Dialog/Info Text") == "checkout failed...");
+        iab.Confirm("{\"productId\":\"chips_10k\",\"developerPayload\":\"forged\",\"purchaseToken\":\"t\"}");
+        Until(() => output.ToString().Contains("ConfirmFailed: code 4"));
+        Assert.Equal(chips, Me.chips);
+    }
+
+    [Fact]
     public void J14_Sign_up_empty_email_success_taken_and_sign_out()
     {
         LoginAsGuest();

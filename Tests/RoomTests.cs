@@ -81,6 +81,22 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void J20_Fold_then_all_in_from_the_betting_dialog_next_hand()
+    {
+        Sit();
+        Until(() => Active(Bar + "Fold Button"));
+        Do("click " + Bar + "Fold Button");
+        Until(() => Text(Seats + "Seat1/Playing Layer/Action Panel/Text") == "Fold");
+        Until(() => Active(Bar + "Bet Button"), 40);
+        Do("click " + Bar + "Bet Button");
+        EngineLoop.Frame();
+        Do("click Room/Table/Action Bar/BettingController_Old/allIn");
+        Until(() => Text(Seats + "Seat1/Playing Layer/Action Panel/Text") == "All-In");
+        Assert.Equal("0", Text(Seats + "Seat1/Playing Layer/Chips Text"));
+        Assert.Equal(0ul, server.table.seats[1].stack);
+    }
+
+    [Fact]
     public void J21_Chat_sends_and_shows_others_in_their_bubble()
     {
         Sit();
@@ -91,7 +107,7 @@ public class RoomTests : GameTest
         Do("click Room/Table/Chat Dialog/Send Button");
         Assert.Equal("good luck", Text(Seats + "Seat1/Chat Bubble/Message Text"));
         Until(() => output.ToString().Contains("RECV holdem_text_chat_ack"));
-        Assert.Single(output.ToString().Split('\n').Where(l => l.Contains("RECV holdem_text_chat_ack")));
+        Assert.Equal(1, Logged("RECV holdem_text_chat_ack"));
         using (var peer = new Peer())
         {
             peer.SitAt(3);
@@ -141,7 +157,7 @@ public class RoomTests : GameTest
         Until(() => Text(Seats + "Seat1/Playing Layer/Chips Text") == "3900");
         Until(() => Text(Seats + "Seat2/Playing Layer/Chips Text") == server.table.seats[2].stack.ToString() && !Active("Room/Table/Chips Image(Clone)"));
         Assert.True(server.table.seats[2].stack > 5000);
-        Assert.Single(output.ToString().Split('\n').Where(l => l.Contains("RECV holdem_chips_send_ack")));
+        Assert.Equal(1, Logged("RECV holdem_chips_send_ack"));
     }
 
     [Fact]

@@ -137,7 +137,7 @@ namespace UnityEngine
             for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized || f.GetValue(mb) != null) continue;
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(mb) != null) continue;
                     bool engineType = f.FieldType.Assembly == typeof(Object).Assembly;
                     if (engineType == gameTypes) continue;
                     object value = Placeholder(mb, f.Name, f.FieldType);
@@ -205,7 +205,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engine && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsNotSerialized)) continue;
+                    if (!engine && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)))) continue;
                     object v = f.GetValue(from);
                     f.SetValue(to, v != null && map.TryGetValue(v, out object mapped) ? mapped : v);
                 }
