@@ -244,7 +244,7 @@ namespace UnityEngine
         public static float deltaTime { get { return EngineLoop.deltaTime; } }
     }
 
-    public enum RuntimePlatform { LinuxPlayer, WindowsPlayer, Android }
+    public enum RuntimePlatform { LinuxPlayer, Android }
 
     public static class Application
     {
@@ -268,7 +268,7 @@ namespace UnityEngine
 
 namespace UnityEngine.SceneManagement
 {
-    public enum LoadSceneMode { Single, Additive }
+    public enum LoadSceneMode { Single }
 
     public static class SceneManager
     {

@@ -110,9 +110,6 @@ namespace UnityEngine
             Directory.CreateDirectory(Path.GetDirectoryName(File));
             System.IO.File.WriteAllText(File, JsonSerializer.Serialize(Values));
         }
-
-        // Forget what was read, so that the next call reads File again.
-        public static void Reload() { values = null; }
     }
 
     public enum TextureFormat { RGB24, RGBA32 }
