@@ -44,6 +44,8 @@ public class MainMenuTests : GameTest
         Do("click MainMenu/Leaderboards Dialog/Close Button");
         Do("click MainMenu/BigButtons Group/Leaderboards Button");
         Until(() => Text("MainMenu/Leaderboards Dialog/myItem/offset") == "-1");
+        Assert.Equal("Robot Bob", Text(grid + "item(Clone)#0/name"));
+        Assert.Null(Find(grid + "item(Clone)#3"));
         Assert.True(Active("MainMenu/Leaderboards Dialog/myItem/downArrow"));
     }
 
@@ -90,6 +92,9 @@ public class MainMenuTests : GameTest
         Assert.Equal(chips + 10000, Me.chips);
         Do("click " + store + "Close Button");
         Until(() => Text(Profile + "Chips Text") == (chips + 10000).ToString());
+        Do("click MainMenu/ShortCutButtons Group/Store Button");
+        Until(() => Text(store + "Info Text") == "Load items...");
+        Assert.Equal(3, Find(store + "Table/Grid").transform.childCount);
     }
 
     [Fact]

@@ -222,6 +222,10 @@ public class RoomTests : GameTest
             peer.SitAt(3);
             Until(() => Active(Seats + "Seat3/Playing Layer/Name Text"));
         }
-        Until(() => !Active(Seats + "Seat3/Playing Layer"));
+        Until(() => Active(Seats + "Seat3/Idle Layer/Sit Button"));
+        Do("click " + Seats + "Seat3/Idle Layer/Sit Button");
+        Until(() => Active("Room/Table/BuyIn Dialog/Ok Button"));
+        Do("click Room/Table/BuyIn Dialog/Ok Button");
+        Until(() => Text(Seats + "Seat1/Playing Layer/Name Text") == Me.nickname);
     }
 }

@@ -180,7 +180,7 @@ public class Table
         s.seat = 0;
         s.account.chips += x.stack;
         ToAll(ENetMsgId.holdem_leave_ack, new table_seat_id_info { tid = tid, id = (byte)x.id });
-        SendVisitorMode(s);
+        foreach (Session visitor in people.Where(p => p.seat == 0).ToList()) SendVisitorMode(visitor);
     }
 
     public void Leave(Session s)

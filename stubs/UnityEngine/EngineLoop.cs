@@ -147,8 +147,11 @@ namespace UnityEngine
 
         private static object Placeholder(MonoBehaviour mb, string name, Type type)
         {
-            if (type == typeof(GameObject)) return mb.transform.Find(name).gameObject;
-            if (typeof(Component).IsAssignableFrom(type)) return mb.transform.Find(name).gameObject.GetComponent(type);
+            // A list's item template is its grid's first child, as the scenes hold it.
+            object grid = name == "item" ? mb.GetType().GetField("grid")?.GetValue(mb) : null;
+            Transform parent = grid == null ? mb.transform : (grid as GameObject)?.transform ?? ((Component)grid).transform;
+            if (type == typeof(GameObject)) return parent.Find(name).gameObject;
+            if (typeof(Component).IsAssignableFrom(type)) return parent.Find(name).gameObject.GetComponent(type);
             if (type == typeof(Sprite)) return new Sprite { name = name };
             if (type == typeof(Texture2D)) return new Texture2D(1, 1) { name = name };
             if (type == typeof(AudioClip)) return new AudioClip { name = name };
@@ -160,6 +163,7 @@ namespace UnityEngine
 
         internal static T Instantiate<T>(T original) where T : Object
         {
+            if (original == null) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject source = original as GameObject ?? (original as Component).gameObject;
             var map = new Dictionary<object, object>();
             GameObject copy = CopyTree(source, map);
@@ -222,10 +226,10 @@ namespace UnityEngine
                     mb.Deactivate();
                     if (mb.awoken) Call(mb, "OnDestroy");
                     mb.coroutines.Clear();
-                    mb.destroyed = true;
                     behaviours.Remove(mb);
                 }
                 go.transform.parentTransform?.children.Remove(go.transform);
+                foreach (Component c in go.components) c.destroyed = true;
                 go.destroyed = true;
                 objects.Remove(go);
             }
