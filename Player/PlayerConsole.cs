@@ -76,7 +76,6 @@ public static class PlayerConsole
             int index = 0;
             string name = part;
             if (hash > 0 && int.TryParse(part.Substring(hash + 1), out index)) name = part.Substring(0, hash);
-            else index = 0;
             List<GameObject> matches = level.Where(g => g.name == name).ToList();
             if (index >= matches.Count) return null;
             found = matches[index];

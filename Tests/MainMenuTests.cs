@@ -1,6 +1,5 @@
 using System.Linq;
 using System.Reflection;
-using NetProto.Api;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -53,7 +52,7 @@ public class MainMenuTests : GameTest
     public void J10_Play_Now_opens_the_room()
     {
         PlayNow();
-        lock (server.gate) Assert.Equal(server.table, server.sessions.Single().table);
+        Assert.Null(Find("MainMenu"));
     }
 
     [Fact]

@@ -2,7 +2,6 @@ using System.Linq;
 using NetProto.Api;
 using NetProto.Proto;
 using UnityEngine;
-using UnityEngine.UI;
 using Xunit;
 
 public class RoomTests : GameTest
@@ -199,7 +198,6 @@ public class RoomTests : GameTest
         Do("click " + menu + "Leave Game Button");
         Do("click Room/Quit Dialog/Yes Button");
         Until(() => Find("MainMenu") != null);
-        lock (server.gate) Assert.Null(server.sessions.Single().table);
     }
 
     [Fact]

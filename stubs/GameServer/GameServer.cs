@@ -28,7 +28,6 @@ public class Account
 public class Session
 {
     public Account account;
-    public Table table;
     public int seat, pendingSeat;
     internal Stream stream;
 

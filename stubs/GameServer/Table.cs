@@ -105,7 +105,6 @@ public class Table
     public void Join(Session s)
     {
         if (!people.Contains(s)) people.Add(s);
-        s.table = this;
     }
 
     private void InitSync(Session s)
@@ -187,7 +186,6 @@ public class Table
     {
         StandUp(s);
         people.Remove(s);
-        s.table = null;
     }
 
     private gift_list_info GiftList(byte type, uint[] prices)

@@ -1,7 +1,6 @@
 // Stand-in for the Unity engine (not Unity): the frame loop, life cycle, coroutines, scene loading,
 // Instantiate and Destroy, Time, Application and Debug. The Player and the tests drive it.
 using System;
-using System.Collections;
 using System.Collections.Generic;
 using System.Diagnostics;
 using System.Linq;
@@ -22,8 +21,6 @@ namespace UnityEngine
         internal static int frame;
         internal static float time, deltaTime;
 
-        public static string Version = "1.0";
-        public static string BundleIdentifier = "com.dalrarix.poker";
         public static bool QuitRequested { get; set; }
 
         // A scene is one root GameObject named after it, with these components added in order.
@@ -137,7 +134,7 @@ namespace UnityEngine
             for (Type t = mb.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
-                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(mb) != null) continue;
+                    if (!f.IsPublic || f.IsDefined(typeof(NonSerializedAttribute)) || f.GetValue(mb) != null) continue;
                     bool engineType = f.FieldType.Assembly == typeof(Object).Assembly;
                     if (engineType == gameTypes) continue;
                     object value = Placeholder(mb, f.Name, f.FieldType);
@@ -209,7 +206,7 @@ namespace UnityEngine
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (typeof(Delegate).IsAssignableFrom(f.FieldType) || typeof(Events.UnityEventBase).IsAssignableFrom(f.FieldType)) continue;
-                    if (!engine && (!(f.IsPublic || f.IsDefined(typeof(SerializeField))) || f.IsDefined(typeof(NonSerializedAttribute)))) continue;
+                    if (!engine && (!f.IsPublic || f.IsDefined(typeof(NonSerializedAttribute)))) continue;
                     object v = f.GetValue(from);
                     f.SetValue(to, v != null && map.TryGetValue(v, out object mapped) ? mapped : v);
                 }
@@ -253,8 +250,8 @@ namespace UnityEngine
     public static class Application
     {
         public static RuntimePlatform platform { get { return RuntimePlatform.LinuxPlayer; } }
-        public static string version { get { return EngineLoop.Version; } }
-        public static string bundleIdentifier { get { return EngineLoop.BundleIdentifier; } }
+        public static string version { get { return "1.0"; } }
+        public static string bundleIdentifier { get { return "com.dalrarix.poker"; } }
         public static void Quit() { EngineLoop.Quit(); }
         public static void OpenURL(string url) { Console.WriteLine("[OpenURL] " + url); }
     }

@@ -1,5 +1,3 @@
-using System;
-
 namespace NetProto.Proto
 {
     //包体名：empty_data
