@@ -53,6 +53,7 @@ public class LoadingTests : GameTest
         Do("click Loading/Login Dialog/Login Button");
         Until(() => Find("MainMenu") != null);
         Assert.Equal(a.uid, Settings.Uid);
+        Assert.DoesNotContain(a.password, System.IO.File.ReadAllText(PlayerPrefs.File));
 
         int agentLists = Logged("result=0");
         Load("Loading");

@@ -104,6 +104,7 @@ namespace UnityEngine
         public static string GetString(string key) { return Values.TryGetValue(key, out JsonElement v) && v.ValueKind == JsonValueKind.String ? v.GetString() : ""; }
         public static void SetInt(string key, int value) { Values[key] = JsonSerializer.SerializeToElement(value); }
         public static void SetString(string key, string value) { Values[key] = JsonSerializer.SerializeToElement(value ?? ""); }
+        public static void DeleteKey(string key) { Values.Remove(key); }
 
         public static void Save()
         {

@@ -100,12 +100,14 @@ public class Settings {
 		}
 	}
 
+	static string password = string.Empty;
 	public static string Password{
 		get {
-			return PlayerPrefs.GetString ("password");
+			return password;
 		}
 		set {
-			PlayerPrefs.SetString ("password", value);
+			password = value;
+			PlayerPrefs.DeleteKey ("password");
 			PlayerPrefs.Save ();
 		}
 	}
