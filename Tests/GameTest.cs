@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Net.Sockets;
+using System.Reflection;
 using System.Threading.Tasks;
 using NetProto;
 using NetProto.Api;
@@ -77,6 +78,17 @@ public abstract class GameTest : IDisposable
         StartServer();
         Load("Loading");
         Until(() => Find("MainMenu") != null && Text("MainMenu/Profile Panel/Profile Button/Chips Text") != "");
+    }
+
+    // Past 30 s one heartbeat goes out, the next only 30 s later.
+    protected void HeartbeatOnce(MonoBehaviour networking)
+    {
+        networking.GetType().GetField("heartbeatCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(networking, 30.5f);
+        EngineLoop.Frame();
+        EngineLoop.Frame();
+        Until(() => Logged("RECV heart_beat_ack") > 0);
+        EngineLoop.RunUntil(() => false, 1);
+        Assert.Equal(1, Logged("RECV heart_beat_ack"));
     }
 
     protected void PlayNow()

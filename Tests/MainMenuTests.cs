@@ -1,5 +1,4 @@
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
@@ -160,9 +159,7 @@ public class MainMenuTests : GameTest
     public void J16_Heartbeat_after_30_seconds_and_disconnect_logged()
     {
         LoginAsGuest();
-        MainMenuNetworking networking = Find("MainMenu").transform.GetComponents<MainMenuNetworking>().Single();
-        typeof(MainMenuNetworking).GetField("heartbeatCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(networking, 30.5f);
-        Until(() => output.ToString().Contains("RECV heart_beat_ack"));
+        HeartbeatOnce(Get<MainMenuNetworking>("MainMenu"));
         server.Stop();
         server = null;
         Until(() => output.ToString().Contains("[Warning] netDisconnected"));

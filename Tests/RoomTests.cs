@@ -201,6 +201,13 @@ public class RoomTests : GameTest
     }
 
     [Fact]
+    public void J16_Heartbeat_in_the_room()
+    {
+        PlayNow();
+        HeartbeatOnce(Get<RoomNetworking>("Room"));
+    }
+
+    [Fact]
     public void J27_Disconnect_in_the_room_asks_and_quits()
     {
         PlayNow();

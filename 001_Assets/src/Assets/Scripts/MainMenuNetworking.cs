@@ -87,6 +87,7 @@ public class MainMenuNetworking : MonoBehaviour
 		heartbeatCount += Time.deltaTime;
 		if (heartbeatCount > 30.0f) {
 			mainmenuScene.HeartBeatReq(gotHeartBeatAckAction);
+			heartbeatCount = 0;
 		}
 	}
 

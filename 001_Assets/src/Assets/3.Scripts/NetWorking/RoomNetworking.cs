@@ -76,6 +76,7 @@ public class RoomNetworking : MonoBehaviour {
         heartbeatCount += Time.deltaTime;
         if (heartbeatCount > 30) {
             roomScene.HeartBeatReq(gotHeartBeatAckAction);
+            heartbeatCount = 0;
         }
     }
 
