@@ -91,7 +91,9 @@ public class MainMenuTests : GameTest
         Do("click " + store + "Close Button");
         Until(() => Text(Profile + "Chips Text") == (chips + 10000).ToString());
         Do("click MainMenu/ShortCutButtons Group/Store Button");
-        Until(() => Text(store + "Info Text") == "Load items...");
+        Do("click " + store + "Buy Button");
+        Until(() => Logged("RECV store_checkout_succeed_ack") == 3);
+        Assert.Equal(0, Logged("[Exception]"));
         Assert.Equal(3, Find(store + "Table/Grid").transform.childCount);
     }
 

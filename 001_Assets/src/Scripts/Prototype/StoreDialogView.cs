@@ -80,7 +80,7 @@ public class StoreDialogView : MonoBehaviour
     public void Open()
     {
         this.gameObject.SetActive(true);
-        if (!Settings.OFFLINE_MODE)
+        if (!Settings.OFFLINE_MODE && this.firstItem == null)
         {
             this.networking.GetList();
         }
