@@ -104,7 +104,7 @@ public class TableView : MonoBehaviour
         dlgGiftStore = transform.Find("GiftStore Dialog").GetComponent<GiftStoreDialogView>();
         dlgGiftStore.onLoad = loadGiftList;
         dlgGiftStore.onBuyGiftForSeat = usrBuyGiftForSeat;
-        dlgGiftStore.onBuyGiftForTable = usrBuyGiftForSeat;
+        dlgGiftStore.onBuyGiftForTable = usrBuyGiftForTable;
         dlgGiftStore.Close();
 
         dlgStore = transform.Find("Store Dialog").GetComponent<StoreDialogView>();
