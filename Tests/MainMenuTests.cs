@@ -68,8 +68,8 @@ public class MainMenuTests : GameTest
         Assert.Equal("all in", Me.status);
         Until(() => output.ToString().Contains("[Log] {\"result\":0}"));
         Do("click " + Profile.TrimEnd('/'));
-        Until(() => Get<Image>("MainMenu/Profile Dialog/bg/headBg/head/Avatar Image").sprite?.name.EndsWith("/avatar/l/" + Me.uid) == true);
-        Assert.Equal(128, Get<Image>("MainMenu/Profile Dialog/bg/headBg/head/Avatar Image").sprite.texture.width);
+        Until(() => Get<Image>("MainMenu/Profile Dialog/bg/headBg/head/Avatar Image").sprite?.texture.width == 128);
+        Assert.EndsWith("/avatar/l/" + Me.uid, Get<Image>("MainMenu/Profile Dialog/bg/headBg/head/Avatar Image").sprite.name);
     }
 
     [Fact]
