@@ -13,12 +13,11 @@ public class MainMenuTests : GameTest
         LoginAsGuest();
         const string avatar = Profile + "AvatarBg/Avatar Mask/Avatar Image";
         Until(() => Text("MainMenu/DailyLottery Dialog/Message Text").StartsWith("You won ") && Find("MainMenu/Online Featured Players/table/grid").transform.childCount == 3
-            && Find(avatar).transform.GetComponents<Image>().Length == 1);
+            && Find(avatar).transform.GetComponents<Image>().Length == 1 && !Active("MainMenu/ShortCutButtons Group/Inbox Button/inbox"));
         Assert.Contains(" chips, come back tomorrow", Text("MainMenu/DailyLottery Dialog/Message Text"));
         Assert.Equal(Me.nickname, Text(Profile + "Name Text"));
         Assert.Equal(Me.chips.ToString(), Text(Profile + "Chips Text"));
         Assert.EndsWith("/profiles/" + Me.uid + "/avatar/s/" + Me.uid, Get<Image>(avatar).sprite.name);
-        Assert.False(Active("MainMenu/ShortCutButtons Group/Inbox Button/inbox"));
         Assert.Equal(Application.version, Text("MainMenu/Version Text"));
         lock (server.gate) Me.inbox = 3;
         Load("MainMenu");
