@@ -80,12 +80,15 @@ public abstract class GameTest : IDisposable
         Until(() => Find("MainMenu") != null && Text("MainMenu/Profile Panel/Profile Button/Chips Text") != "");
     }
 
-    // Past 30 s one heartbeat goes out, the next only 30 s later.
+    // Past 30 s one heartbeat goes out, the next only 30 s later, even while the server is slow to ack.
     protected void HeartbeatOnce(MonoBehaviour networking)
     {
         networking.GetType().GetField("heartbeatCount", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(networking, 30.5f);
-        EngineLoop.Frame();
-        EngineLoop.Frame();
+        lock (server.gate)
+        {
+            EngineLoop.Frame();
+            EngineLoop.Frame();
+        }
         Until(() => Logged("RECV heart_beat_ack") > 0);
         EngineLoop.RunUntil(() => false, 1);
         Assert.Equal(1, Logged("RECV heart_beat_ack"));
