@@ -49,16 +49,16 @@ public class MainMenuNetworking : MonoBehaviour
 	public delegate void GotStoreListSucceedHook(Proto.iap_store_list_info info);
 	public GotStoreListSucceedHook _gotStoreListSucceedHook { get; set; }
 
-	public delegate void GotStorelistFailedHook(int err_no, string err_txt);
-	public GotStorelistFailedHook _gotStorelistFailedHook { get; set; }
+	public delegate void GotStoreListFailedHook(int err_no, string err_txt);
+	public GotStoreListFailedHook _gotStoreListFailedHook { get; set; }
 
 	public delegate void VoidHook();
 	public VoidHook _gotProfileUpdateSucceedHook { get; set; }
 
 	public VoidHook OnDisconnected { get; set; }
 
-	public delegate void GotStoreCheckoutSucceddHook(NetProto.Proto.iap_store_checkout_ack_info info);
-	public GotStoreCheckoutSucceddHook _gotStoreCheckoutSucceeHook { get; set; }
+	public delegate void GotStoreCheckoutSucceedHook(NetProto.Proto.iap_store_checkout_ack_info info);
+	public GotStoreCheckoutSucceedHook _gotStoreCheckoutSucceedHook { get; set; }
 
 	public delegate void GotStoreCheckoutFailedHook(NetProto.Proto.error_info info);
 	public GotStoreCheckoutFailedHook _gotStoreCheckoutFailedHook { get; set; }

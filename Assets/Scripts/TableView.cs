@@ -294,7 +294,7 @@ public class TableView : MonoBehaviour
         return null;
     }
 
-    void hightlightCards(int[] ids)
+    void highlightCards(int[] ids)
     {
         foreach (int cardId in ids)
         {
@@ -370,7 +370,7 @@ public class TableView : MonoBehaviour
         if (handtype > 0)
         {
             pnlTip.Show(Proto.GetHandTypeName(handtype), 3);
-            deck.HarfDarkAll();
+            deck.HalfDarkAll();
             winSeat.DarkAllCards();
 
             foreach (byte card in cards)
@@ -862,7 +862,7 @@ public class TableView : MonoBehaviour
         else
         {
             RoomView.instance.GiftFoodListReq(Id);
-            RoomView.instance.GiftDrinListReq(Id);
+            RoomView.instance.GiftDrinkListReq(Id);
         }
     }
 

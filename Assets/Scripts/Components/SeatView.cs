@@ -159,7 +159,7 @@ public class SeatView : MonoBehaviour
 		imgSmallBlind.gameObject.SetActive (true);
 	}
 
-	public void SmallBlindIconHIde ()
+	public void SmallBlindIconHide ()
 	{
 		imgSmallBlind.gameObject.SetActive (false);
 	}
@@ -220,7 +220,7 @@ public class SeatView : MonoBehaviour
 	public void ClearForNewHand ()
 	{
 		cardsBackIconHide ();
-		SmallBlindIconHIde ();
+		SmallBlindIconHide ();
 		BigBlindIconHide ();
 		DealerIconHide ();
 		txtAction.text = string.Empty;
@@ -369,13 +369,13 @@ public class SeatView : MonoBehaviour
 
 	}
 
-	public void DidCall (ulong b, ulong c)
+	public void DidCall (ulong bet, ulong chips)
 	{
 		TimerStop ();
 		ShowAction ("Call", timeout_for_label_action);
 
-		LoadBet (b);
-		txtChips.text = c.ToString ();
+		LoadBet (bet);
+		txtChips.text = chips.ToString ();
 
 	}
 
@@ -388,34 +388,34 @@ public class SeatView : MonoBehaviour
 
 	}
 
-	public void DidBet (ulong c, ulong b)
+	public void DidBet (ulong bet, ulong chips)
 	{
 
 		TimerStop ();
 		ShowAction ("Bet", timeout_for_label_action);
-		LoadBet (c);
-		txtChips.text = b.ToString ();
+		LoadBet (bet);
+		txtChips.text = chips.ToString ();
 
 	}
 
 
-	public void DidRaise (ulong c, ulong b)
+	public void DidRaise (ulong bet, ulong chips)
 	{
 		TimerStop ();
 		ShowAction ("Raise", timeout_for_label_action);
 
 
-		LoadBet (c);
-		txtChips.text = b.ToString ();
+		LoadBet (bet);
+		txtChips.text = chips.ToString ();
 	}
 
-	public void DidAllIn (ulong b)
+	public void DidAllIn (ulong bet)
 	{
 		
 		TimerStop ();
 		ShowAction ("All-In", timeout_for_label_action);
 
-		LoadBet (b);
+		LoadBet (bet);
 		txtChips.text = "0";
 	}
 
@@ -463,7 +463,7 @@ public class SeatView : MonoBehaviour
 	}
 
 
-	IEnumerator CountDown (int cownDownTime)
+	IEnumerator CountDown (int secs)
 	{
 		countDownImage.fillAmount = 1f;
 		countDownImage.color = Color.green;
@@ -473,7 +473,7 @@ public class SeatView : MonoBehaviour
 
 		float progress = 1.0f;
 		isTween = true;
-		DOTween.To (() => progress, x => progress = x, 0.0f, cownDownTime);
+		DOTween.To (() => progress, x => progress = x, 0.0f, secs);
 
 		while (countDownImage.fillAmount > 0 && isTween) {
 

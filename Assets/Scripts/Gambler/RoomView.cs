@@ -362,7 +362,7 @@ public class RoomView : MonoBehaviour {
     public void GiftFoodListReq(uint tid) {
         networking.GetGiftFoodList(tid);
     }
-    public void GiftDrinListReq(uint tid) {
+    public void GiftDrinkListReq(uint tid) {
         networking.GetGiftDrinkList(tid);
     }
     public void GiftBuyForSeat(uint tid, int sid, int giftType, int giftId) {

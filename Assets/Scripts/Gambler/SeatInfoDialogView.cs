@@ -105,7 +105,7 @@ public class SeatInfoDialogView : MonoBehaviour {
 
     public void LoadProfile(uint uid, string name, uint like, uint dislike) {
         Like = like;
-        Dislke = dislike;
+        Dislike = dislike;
 
         imgAvatar.Load(Settings.API_URL + "/profiles/" + uid + "/avatar/m/" + Settings.Uid);
     }
@@ -114,7 +114,7 @@ public class SeatInfoDialogView : MonoBehaviour {
         set { txtLike.text = value.ToString(); }
     }
 
-    private uint Dislke {
+    private uint Dislike {
         set { txtDislike.text = value.ToString(); }
     }
 

@@ -143,7 +143,7 @@ public class RoomNetworking : MonoBehaviour {
         roomScene._gotHoldemSeatInfoHook = gotHoldemSeatInfo;
         roomScene._gotHoldemTableWinnerInfoHook = gotHoldemTableWinnerInfo;
         roomScene._gotHoldemHandEndHook = gotHoldemHandEnd;
-        roomScene._gotVisitorModehook = gotVisitorMode;
+        roomScene._gotVisitorModeHook = gotVisitorMode;
         roomScene._gotTableBuyInInfoHook = gotBuyIn;
         roomScene._gotTableNoEnoughChipsHook = gotTableNoEnoughChips;
         roomScene._gotLeaveWithSeatHook = gotLeaveWithSeat;

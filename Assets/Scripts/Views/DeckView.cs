@@ -44,7 +44,7 @@ public class DeckView : MonoBehaviour {
 		card5.Hide ();
 	}
 
-	public void HarfDarkAll() {
+	public void HalfDarkAll() {
 		card1.BeHalfDark ();
 		card2.BeHalfDark ();
 		card3.BeHalfDark ();

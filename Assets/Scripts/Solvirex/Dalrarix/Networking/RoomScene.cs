@@ -70,7 +70,7 @@ namespace Solvirex.Dalrarix.Networking
         /// </summary>
         public TableIdHook _gotHoldemHandEndHook { get; set; }
 
-        public GotVisitorModeHook _gotVisitorModehook { get; set; }
+        public GotVisitorModeHook _gotVisitorModeHook { get; set; }
 
         /// <summary>
         /// 玩家筹码没有达到坐下的最低要求
@@ -529,12 +529,12 @@ namespace Solvirex.Dalrarix.Networking
                 NetProto.Proto.table_visitor_mode_info protocol = NetProto.Proto.table_visitor_mode_info.UnPack(protocolData);
                 protocolData.Dispose();
 
-                if (null != _gotVisitorModehook)
+                if (null != _gotVisitorModeHook)
                 {
-                    _gotVisitorModehook(protocol);
+                    _gotVisitorModeHook(protocol);
                 }else
                 {
-                    Debug.LogWarning("_gotVisitorModehook");
+                    Debug.LogWarning("_gotVisitorModeHook");
                 }
 
                 return protocol;
