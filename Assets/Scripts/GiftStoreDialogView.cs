@@ -45,8 +45,8 @@ public class GiftStoreDialogView : MonoBehaviour {
 
         tblFood = transform.Find("Food Table").gameObject;
         tblDrink = transform.Find("Drink Table").gameObject;
-        foodGrid = transform.Find("Food Table/grid").GetComponent<GridLayoutGroup>(); ;
-        drinkGrid = transform.Find("Drink Table/grid").GetComponent<GridLayoutGroup>(); ;
+        foodGrid = transform.Find("Food Table/grid").GetComponent<GridLayoutGroup>();
+        drinkGrid = transform.Find("Drink Table/grid").GetComponent<GridLayoutGroup>();
 
         btnBuy = transform.Find("Buy Button").GetComponent<Button>();
         btnBuyForTable = transform.Find("BuyForTable Button").GetComponent<Button>();

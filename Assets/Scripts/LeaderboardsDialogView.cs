@@ -58,7 +58,7 @@ public class LeaderboardsDialogView : MonoBehaviour
 	private void addItemToList (byte rank, uint uid, string name, string status,ulong chips, int offset)
 	{
 		item.gameObject.SetActive (true);
-		GameObject obj = (GameObject)Instantiate (item.gameObject);
+		GameObject obj = Instantiate (item.gameObject);
 		obj.transform.SetParent (grid.transform);
 		obj.transform.localScale = item.transform.localScale;
 

@@ -120,8 +120,7 @@ public class LeaderboardsItem : MonoBehaviour
 		yield return www;
 		if (www.isDone) {
 			Texture2D texture2D = www.texture;
-			Sprite tempSp = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), new  Vector2 (0, 0)); 
-			player.sprite = tempSp;
+			player.sprite = Sprite.Create (texture2D, new Rect (0, 0, texture2D.width, texture2D.height), new  Vector2 (0, 0)); 
 		} else {
 			Debug.LogError ("下载图片失败");
 		}

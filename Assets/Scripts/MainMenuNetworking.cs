@@ -160,7 +160,7 @@ public class MainMenuNetworking : MonoBehaviour
 		gotDailyBonusAction = (object obj) => {
 			var info = (Proto.daily_lottery_info)obj;
 			if (this.OnDailyLottery != null) {
-				OnDailyLottery(info.chips, (int)info.next_hours);
+				OnDailyLottery(info.chips, info.next_hours);
 			} else {
 				Debug.LogWarning("TODO: OnDailyLottery");
 			}

@@ -96,13 +96,13 @@ public class MenuView : MonoBehaviour
     IEnumerator closeAni()
     {
         RectTransform trans = gameObject.GetComponent<RectTransform>();
-        Vector3 pos = (Vector3)trans.anchoredPosition;
+        Vector3 pos = trans.anchoredPosition;
         float posY = pos.y;
         DG.Tweening.DOTween.To(() => posY, x => posY = x, 760, aniTime);
         while (posY < 760)
         {
             pos.y = posY;
-            trans.anchoredPosition = (Vector2)pos;
+            trans.anchoredPosition = pos;
             yield return 0;
         }
         gameObject.SetActive(false);
@@ -111,13 +111,13 @@ public class MenuView : MonoBehaviour
     IEnumerator openAni()
     {
         RectTransform trans = gameObject.GetComponent<RectTransform>();
-        Vector3 pos = (Vector3)trans.anchoredPosition;
+        Vector3 pos = trans.anchoredPosition;
         float posY = pos.y;
         DG.Tweening.DOTween.To(() => posY, x => posY = x, 0, aniTime);
         while (posY > 0)
         {
             pos.y = posY;
-            trans.anchoredPosition = (Vector2)pos;
+            trans.anchoredPosition = pos;
             yield return 0;
         }
     }

@@ -172,7 +172,7 @@ public class TableView : MonoBehaviour
 
     void screenShot()
     {
-        Texture2D tex = CatchScreen.CaptureScreenshot(new Rect(Screen.width * 0.0f, Screen.height * 0.0f, Screen.width * 1.0f, Screen.height * 1.0f));
+        Texture2D tex = CatchScreen.CaptureScreenshot(new Rect(0, 0, Screen.width, Screen.height));
         Sprite sprite = Sprite.Create(tex, new Rect(0, 0, tex.width, tex.height), new Vector2(0, 0));
         GameObject go = Instantiate(screenShotImage.gameObject);
         go.transform.SetParent(screenShotImage.transform.parent);
@@ -367,7 +367,7 @@ public class TableView : MonoBehaviour
         winSeat.Win(win_chips, total_chips);
         dlgHandHistory.Add(Proto.GetHandTypeName(handtype), winSeat.NickName, win_chips);
 
-        if (handtype > 0)
+        if (handtype > Proto.htInvalid)
         {
             pnlTip.Show(Proto.GetHandTypeName(handtype), 3);
             deck.HalfDarkAll();

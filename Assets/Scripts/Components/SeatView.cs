@@ -114,8 +114,7 @@ public class SeatView : MonoBehaviour
 		var evtTrigger = imgAvatar.transform.GetComponent<EventTrigger> ();
 		EventTrigger.Entry clickEvent = new EventTrigger.Entry ();
 		clickEvent.eventID = EventTriggerType.PointerClick;
-		UnityEngine.Events.UnityAction<BaseEventData> callClick = new UnityEngine.Events.UnityAction<BaseEventData> (OnAvatarImageClicked);
-		clickEvent.callback.AddListener (callClick);
+		clickEvent.callback.AddListener (OnAvatarImageClicked);
 		evtTrigger.triggers.Add (clickEvent);
 
 

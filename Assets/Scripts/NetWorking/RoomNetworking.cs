@@ -423,38 +423,38 @@ public class RoomNetworking : MonoBehaviour {
 
     public void Fold(UInt32 tid){
         table_id_info req = new table_id_info ();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         roomScene.FoldReq(req);
     }
 
     public void Check(UInt32 tid) {
         table_id_info req = new table_id_info ();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         roomScene.CheckReq(req);
     }
 
     public void Call(UInt32 tid) {
         table_id_info req = new table_id_info ();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         roomScene.CallReq(req);
     }
 
     public void Bet(UInt32 tid, UInt64 chips) {
         table_chips_info req = new table_chips_info ();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         req.chips = chips;
         roomScene.BetReq(req);
     }
 
     public void AllIn(UInt32 tid) {
         table_id_info req = new table_id_info ();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         roomScene.AllInReq(req);
     }
 
     public void Sitdown(UInt32 tid, int sid) {
         table_seat_id_info req = new table_seat_id_info();
-        req.tid = (UInt32)tid;
+        req.tid = tid;
         req.id = (byte)sid;
         roomScene.SitDownReq(req, gotSitDownSucceedAction);
     }

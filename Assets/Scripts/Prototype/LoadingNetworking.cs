@@ -90,7 +90,7 @@ public class LoadingNetworking : MonoBehaviour
                     JSONArray serverIPs = jsonNode["server"].AsArray;
                     for (int i = 0; i < serverIPs.Count; i++)
                     {
-                        string ip = (string)serverIPs[i]; ;
+                        string ip = (string)serverIPs[i];
                         Debug.LogWarningFormat("TODO: 添加IP {0:s} 到服务器列表", ip);
                     }
 

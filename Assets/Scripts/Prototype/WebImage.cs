@@ -20,8 +20,7 @@ public class WebImage : MonoBehaviour
         {
             Texture2D texture2D = www.texture;
 
-            Sprite tempSp = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0, 0));
-            GetComponent<Image>().sprite = tempSp;
+            GetComponent<Image>().sprite = Sprite.Create(texture2D, new Rect(0, 0, texture2D.width, texture2D.height), new Vector2(0, 0));
         }
         else
         {

@@ -112,8 +112,7 @@ namespace Solvirex.Dalrarix.Networking {
 
 		private bool isAndroidTV()
 		{
-			bool b = false;
-			return b;
+			return false;
 		}
 	}
 }
