@@ -81,7 +81,7 @@ public class MainMenuView : MonoBehaviour
 
     dlgProfile = transform.Find("Profile Dialog").GetComponent<ProfileDialogView>();
     dlgProfile.Close();
-    dlgProfile.onUploadAvatar = new ProfileDialogView.UploadAvatarHandler(upLoadAvatar);
+    dlgProfile.onUploadAvatar = new ProfileDialogView.UploadAvatarHandler(uploadAvatar);
     dlgProfile.onSave = new ProfileDialogView.SaveHandler(saveProfile);
 
     btnLeaderboards = transform.Find("BigButtons Group/Leaderboards Button").GetComponent<Button>();
@@ -133,7 +133,7 @@ public class MainMenuView : MonoBehaviour
 
   }
 
-  private void upLoadAvatar(byte[] data) {
+  private void uploadAvatar(byte[] data) {
     StartCoroutine(_upload_avatar_to_server(data));
   }
 

@@ -43,12 +43,12 @@ namespace Solvirex.Dalrarix.Networking {
 
 		public void PlayNow(Action<object> act) {
 			NetCore.Instance.RegisterAction(ENetMsgId.holdem_join_table_success_ack, act);
-			holdem_join_table_req_info rir = new holdem_join_table_req_info();
-			rir.tabletype = 0;
-			rir.blind = 0;
-			rir.buyin_max = 0;
-			rir.buyin_min = 0;
-			NetCore.Instance.Handle.HoldemPlayNowReq(rir);
+			holdem_join_table_req_info req = new holdem_join_table_req_info();
+			req.tabletype = 0;
+			req.blind = 0;
+			req.buyin_max = 0;
+			req.buyin_min = 0;
+			NetCore.Instance.Handle.HoldemPlayNowReq(req);
 		}
 
 		public void GetProfileFreeAvatarList(Action<object> act) {
