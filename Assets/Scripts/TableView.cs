@@ -643,7 +643,7 @@ public class TableView : MonoBehaviour
     {
         if (!Settings.OFFLINE_MODE)
         {
-            RoomView.instance.networking.Sitdown(Id, seatId);
+            RoomView.instance.networking.SitDown(Id, seatId);
         }
     }
 

@@ -1,4 +1,4 @@
-// Stand-in for the PIETools device plug-in (not PIETools): the photo gallery and Google Play billing.
+// Stand-in for the PIETools device plug-in: the photo gallery and Google Play billing.
 // The gallery gives a blank picture; billing holds no catalogue and answers unpaid. Only a test's own
 // call may set Paid: then a purchase is confirmed and consumed as the store would.
 using System;

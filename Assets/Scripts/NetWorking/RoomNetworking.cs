@@ -452,7 +452,7 @@ public class RoomNetworking : MonoBehaviour {
         roomScene.AllInReq(req);
     }
 
-    public void Sitdown(UInt32 tid, int sid) {
+    public void SitDown(UInt32 tid, int sid) {
         table_seat_id_info req = new table_seat_id_info();
         req.tid = tid;
         req.id = (byte)sid;
