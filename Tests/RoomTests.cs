@@ -57,8 +57,9 @@ public class RoomTests : GameTest
     public void J20_A_hand_played_to_the_showdown()
     {
         Sit();
+        Until(() => Active(Seats + "Seat1/Playing Layer/Card 2"));
+        Assert.Equal("back", Get<UnityEngine.UI.Image>(Seats + "Seat1/Playing Layer/Card 2").sprite.name);
         Until(() => Active(Bar + "Call Button") || Active(Bar + "Check Button"));
-        Assert.True(Active(Seats + "Seat1/Playing Layer/Card 2"));
         Assert.True(Active(Seats + "Seat2/Playing Layer/CardsBack Image"));
         Assert.Contains("[Audio] sndBing", output.ToString());
         Do("click " + Bar + "Raise Button");
@@ -183,6 +184,8 @@ public class RoomTests : GameTest
         Do("click " + menu + "Resume Button");
         Until(() => !Active("Room/Table/Menu"));
         Do("click Room/Table/Menu Button");
+        EngineLoop.RunUntil(() => false, 1);
+        Assert.Equal(0f, Find("Room/Table/Menu").GetComponent<RectTransform>().anchoredPosition.y);
         Do("click " + menu + "Settings Button");
         Assert.True(Active("Room/Settings Dialog"));
         Until(() => !Active("Room/Table/Menu"));
@@ -222,12 +225,17 @@ public class RoomTests : GameTest
     public void J28_Another_player_leaving_empties_the_seat()
     {
         PlayNow();
+        RoomNetworking networking = Get<RoomNetworking>("Room");
+        networking.enabled = false;
+        networking.enabled = true;
         using (var peer = new Peer())
         {
             peer.SitAt(3);
             Until(() => Active(Seats + "Seat3/Playing Layer/Name Text"));
+            Until(() => Active(Seats + "Seat3/countDownImage"));
         }
         Until(() => Active(Seats + "Seat3/Idle Layer/Sit Button"));
+        Assert.False(Find(Seats + "Seat3/countDownImage").activeSelf);
         Do("click " + Seats + "Seat3/Idle Layer/Sit Button");
         Until(() => Active("Room/Table/BuyIn Dialog/Ok Button"));
         Do("click Room/Table/BuyIn Dialog/Ok Button");

@@ -120,5 +120,7 @@ public class MenuView : MonoBehaviour
             trans.anchoredPosition = pos;
             yield return 0;
         }
+        pos.y = posY;
+        trans.anchoredPosition = pos;
     }
 }

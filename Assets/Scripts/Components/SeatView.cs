@@ -144,10 +144,10 @@ public class SeatView : MonoBehaviour
 	{
 		txtRemoteId.text = mRemoteId.ToString ();
 
-		if (Input.GetKeyDown (KeyCode.A)) {
+		if (Settings.DEBUG_MODE && Input.GetKeyDown (KeyCode.A)) {
 			TimerStart (10);
 		}
-		if (Input.GetKeyDown (KeyCode.S)) {
+		if (Settings.DEBUG_MODE && Input.GetKeyDown (KeyCode.S)) {
 			TimerStop ();
 		}
 	}
@@ -279,6 +279,7 @@ public class SeatView : MonoBehaviour
 
 		winAni.gameObject.SetActive (false);
 		stopGiftCoroutine ();
+		TimerStop ();
 
 		mUid = 0;
 		blocked = false;

@@ -65,6 +65,12 @@ public class RoomNetworking : MonoBehaviour {
 				}
     }
 
+    private void OnEnable() {
+        if (roomScene != null) {
+            roomScene.registerHandlers();
+        }
+    }
+
     private void OnDisable() {
         if (roomScene != null) {
             roomScene.UnregisterHandlers();

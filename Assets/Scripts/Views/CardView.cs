@@ -33,6 +33,7 @@ public class CardView : MonoBehaviour {
 		RectTransform trans = GetComponent<RectTransform>();
 		Vector3 rotate =  Vector3.zero;
 		float startTime = Time.time;
+		GetComponent<Image> ().sprite = back;
 		while (rotate.y < 90.0f) {
 			rotate.y += flipSpeed * curve.Evaluate(Time.time - startTime);
 			trans.eulerAngles = rotate;
