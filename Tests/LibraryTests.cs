@@ -75,10 +75,11 @@ public class LibraryTests : GameTest
     {
         Assert.Equal("999", Utils.GetFormattedNumber(999));
         Assert.Equal("1K", Utils.GetFormattedNumber(1000));
-        Assert.Equal("999K", Utils.GetFormattedNumber(999999));
+        Assert.Equal("1.5K", Utils.GetFormattedNumber(1500));
+        Assert.Equal("999.9K", Utils.GetFormattedNumber(999999));
         Assert.Equal("1M", Utils.GetFormattedNumber(1000000));
         Assert.Equal("1B", Utils.GetFormattedNumber(1000000000));
-        Assert.Equal("999B", Utils.GetFormattedNumber(999999999999));
+        Assert.Equal("999.9B", Utils.GetFormattedNumber(999999999999));
         Assert.Equal("1000000000000", Utils.GetFormattedNumber(1000000000000));
     }
 

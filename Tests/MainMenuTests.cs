@@ -44,6 +44,16 @@ public class MainMenuTests : GameTest
         Assert.Equal("Robot Bob", Text(grid + "item(Clone)#0/name"));
         Assert.Null(Find(grid + "item(Clone)#3"));
         Assert.True(Active("MainMenu/Leaderboards Dialog/myItem/downArrow"));
+
+        using (var peer = new Peer())
+        {
+            Until(() => { lock (server.gate) return server.accounts.Count == 4; });
+            lock (server.gate) Me.chips = 0;
+            Do("click MainMenu/Leaderboards Dialog/Close Button");
+            Do("click MainMenu/BigButtons Group/Leaderboards Button");
+            Until(() => Text("MainMenu/Leaderboards Dialog/myItem/rank") == "4");
+            Assert.False(Active("MainMenu/Leaderboards Dialog/myItem/cup2"));
+        }
     }
 
     [Fact]
@@ -82,6 +92,13 @@ public class MainMenuTests : GameTest
         Assert.Equal("chips_10k", Text(store + "Table/Grid/Store Item(Clone)#0/Name Label/Text"));
         Do("click " + store + "Buy Button");
         Until(() => output.ToString().Contains("[Billing] purchase of chips_10k not paid"));
+        Do("toggle " + store + "Table/Grid/Store Item(Clone)#1 off");
+        Do("toggle " + store + "Table/Grid/Store Item(Clone)#1 on");
+        PIETools.IapGetSkuDetails("chips_10k");
+        Do("click " + store + "Buy Button");
+        Until(() => output.ToString().Contains("[Billing] purchase of chips_50k not paid"));
+        Do("toggle " + store + "Table/Grid/Store Item(Clone)#0 off");
+        Do("toggle " + store + "Table/Grid/Store Item(Clone)#0 on");
 
         PIETools.Paid = true;
         Do("click " + store + "Buy Button");

@@ -37,6 +37,9 @@ public class LeaderboardsItem : MonoBehaviour
 	public void InitMy (uint uid, string nickname, string status, uint rank, ulong chips,int offset)
 	{
 		if (rank > 3) {
+			cup1.SetActive (false);
+			cup2.SetActive (false);
+			cup3.SetActive (false);
 			this.rank.gameObject.SetActive (true);
 			this.rank.text = rank + "";
 		} else {

@@ -177,7 +177,7 @@ public class StoreDialogView : MonoBehaviour
             }
         }
 
-        this.onSelect(this.firstItem);
+        this.onSelect(this.selectedItem != null ? this.selectedItem : this.firstItem);
     }
 
     void storeGotConsumeSucceed(string token)

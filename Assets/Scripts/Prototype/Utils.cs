@@ -22,21 +22,21 @@ public class Utils
 
         if (aNum < 1000)
         {
-            return String.Format("{0:##.#}K", aNum);
+            return String.Format("{0:##.#}K", n / 100UL / 10.0);
         }
 
         aNum = aNum / 1000UL;
 
         if (aNum < 1000)
         {
-            return String.Format("{0:##.#}M", aNum);
+            return String.Format("{0:##.#}M", n / 100000UL / 10.0);
         }
 
         aNum = aNum / 1000UL;
 
         if (aNum < 1000)
         {
-            return String.Format("{0:##.#}B", aNum);
+            return String.Format("{0:##.#}B", n / 100000000UL / 10.0);
         }
 
         return n.ToString();
