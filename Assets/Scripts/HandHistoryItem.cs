@@ -16,7 +16,7 @@ public class HandHistoryItem : MonoBehaviour {
 
     public void Init(string cards, string winner, ulong bank)
     {
-        this.hand.text = DateTime.Now.Hour.ToString() + ":" + DateTime.Now.Minute.ToString();
+        this.hand.text = DateTime.Now.Hour.ToString() + ":" + DateTime.Now.Minute.ToString("00");
         this.cards.text = cards;
         this.winner.text = winner;
         this.bank.text = bank.ToString();

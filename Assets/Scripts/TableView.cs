@@ -211,6 +211,8 @@ public class TableView : MonoBehaviour
             obj.transform.localPosition = new Vector3(posX, posY, 0);
             yield return 0;
         }
+        Destroy(obj.GetComponent<Image>().sprite.texture);
+        Destroy(obj.GetComponent<Image>().sprite);
         Destroy(obj);
     }
 

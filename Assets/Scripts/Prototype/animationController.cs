@@ -42,7 +42,7 @@ public class animationController : MonoBehaviour
             {
                 if (Time.time > curTime + oneSpriteTime)
                 {
-                    if( i == 1 && isCloseInLoopWait)
+                    if( i == 0 && isCloseInLoopWait)
                     {
                         curImage.enabled = true;
                     }

@@ -129,6 +129,7 @@ public class BettingDialogView: MonoBehaviour {
 
 	private void OnAddValue(ulong chips) {
 		value += chips;
+		slider.value = value;
 	}
 
 	public void Open(ulong i_min, ulong i_max) {
