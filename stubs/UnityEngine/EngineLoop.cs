@@ -236,6 +236,7 @@ namespace UnityEngine
                 if (c is MonoBehaviour mb) { mb.Deactivate(); behaviours.Remove(mb); }
                 c.destroyed = true;
             }
+            else obj.destroyed = true;
         }
     }
 

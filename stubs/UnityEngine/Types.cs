@@ -197,8 +197,8 @@ namespace UnityEngine
         }
     }
 
-    // GET, or a multipart POST with a form, on a background task.
-    public class WWW
+    // GET, or a multipart POST with a form, on a background task; Dispose lets go of what came back.
+    public class WWW : IDisposable
     {
         private static readonly HttpClient http = new HttpClient { Timeout = TimeSpan.FromSeconds(10) };
         private readonly string url;
@@ -210,6 +210,7 @@ namespace UnityEngine
         public string text { get { return Encoding.UTF8.GetString(bytes); } }
 
         public WWW(string url) : this(url, null) { }
+        public void Dispose() { bytes = new byte[0]; }
 
         public WWW(string url, WWWForm form)
         {

@@ -113,6 +113,7 @@ public class LoadingNetworking : MonoBehaviour
                     break;
             }
         }
+        w.Dispose();
     }
 
 

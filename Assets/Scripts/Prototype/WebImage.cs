@@ -26,5 +26,6 @@ public class WebImage : MonoBehaviour
         {
             Debug.LogError("下载图片失败");
         }
+        www.Dispose();
     }
 }
