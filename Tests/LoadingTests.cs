@@ -15,6 +15,7 @@ public class LoadingTests : GameTest
         Settings.OFFLINE_MODE = true;
         Load("Loading");
         Assert.Contains("\nLoading\n  loading", "\n" + Do("show"));
+        Assert.Equal("no such object: Loading/Nowhere\n", Do("show Loading/Nowhere"));
         Do("type Loading/Login Dialog/Email InputField me@example.com");
         Assert.Equal("me@example.com", Get<UnityEngine.UI.InputField>("Loading/Login Dialog/Email InputField").text);
         Do("click Loading/Login Dialog/Support Button");
