@@ -17,8 +17,8 @@ public static class PlayerConsole
         if (words.Length == 0) return "";
         string command = words[0];
         string[] rest = words.Skip(1).ToArray();
-        if (command == "show" && rest.Length > 0 && Find(string.Join(" ", rest)) == null) return "no such object: " + string.Join(" ", rest) + "\n";
-        if (command == "show") return rest.Length == 0 ? Show(null) : Show(Find(string.Join(" ", rest)));
+        if (command == "show" && rest.Length == 0) return Show(null);
+        if (command == "show") return Find(string.Join(" ", rest)) is GameObject start ? Show(start) : "no such object: " + string.Join(" ", rest) + "\n";
 
         // The longest run of words that names an object is the path; what follows is the argument.
         for (int n = rest.Length; n > 0; n--)
